@@ -1,0 +1,40 @@
+using MoreMountains.Tools;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Coin bundle entry; the gold amount comes from the store, and the price is filled in once the
+/// store is initialised.
+/// </summary>
+public class CoinShopItem : MonoBehaviour
+{
+    [SerializeField] private string ID;
+    [SerializeField] private Text goldText;
+    [SerializeField] private Text priceText;
+
+    // Use this for initialization
+    void Start() {
+        goldText.text = Singleton<InappController>.Instance.GetGoldReward(ID) + "\nCoins";
+        if (!Singleton<InappController>.Instance.IsInitialized())
+        {
+            Singleton<InappController>.Instance.onInitSuccess += OnInit;
+        }
+        else
+        {
+            OnInit();
+        }
+    }
+
+    public void OnClickBuyCoin()
+    {
+        Singleton<InappController>.Instance.BuyProduct(ID);
+        // Clears the success callback so a character item's earlier handler does not run after a
+        // coin purchase.
+        Singleton<InappController>.Instance.onBuySuccess = null;
+    }
+
+    private void OnInit()
+    {
+        priceText.text = Singleton<InappController>.Instance.GetPrice(ID);
+    }
+}

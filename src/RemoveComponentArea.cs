@@ -1,0 +1,42 @@
+using UnityEngine;
+using PathologicalGames;
+
+/// <summary>
+/// Trigger that, when a character crosses it, disables spawn objects left behind the camera.
+/// </summary>
+public class RemoveComponentArea : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+
+    public void OnTriggerEnter2D(Collider2D collision)
+    {
+        if(collision.GetComponent<ICharacterBehavior>() != null)
+        {
+            RemoveAllComponentBeforeThis();
+            this.gameObject.SetActive(false);
+        }
+    }
+
+    private void RemoveAllComponentBeforeThis()
+    {
+        // Cutoff is one full view width (2 × orthographic size × aspect) left of the camera
+        // centre.
+        float distance = Camera.main.transform.position.x - 2f * Camera.main.orthographicSize * Screen.width / Screen.height;        
+        var obj = FindObjectsOfType<ObjectSpawm>();
+        for (int i = 0; i < obj.Length; i++)
+        {
+            if (obj[i].transform.position.x < distance)
+            {
+                obj[i].gameObject.SetActive(false);
+            }                
+        }
+    }
+}
