@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using PathologicalGames;
 using MoreMountains.Tools;
-using SWS;
 using UnityEngine.Advertisements;
 
 /// <summary>

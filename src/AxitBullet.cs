@@ -1,5 +1,4 @@
 using UnityEngine;
-using DarkTonic.MasterAudio;
 
 /// <summary>
 /// Acid shot moved by Verlet integration: the step from last frame carries velocity, so a single

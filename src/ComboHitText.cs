@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using MoreMountains.CorgiEngine;
 using MoreMountains.Tools;
-using DarkTonic.MasterAudio;
 
 /// <summary>
 /// Combo label that fades out timeOut seconds after the last hit.

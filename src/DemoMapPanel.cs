@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using MoreMountains.Tools;
 using MoreMountains.CorgiEngine;
 using UniRx;
-using MoreMountains.CorgiEngine.UI;
 
 public class DemoMapPanel : MonoBehaviour
 {

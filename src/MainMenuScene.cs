@@ -5,7 +5,6 @@ using MoreMountains.Tools;
 using UniRx;
 using UnityEngine;
 using UnityEngine.Advertisements;
-using UnityEngine.SocialPlatforms.GameCenter;
 using UnityEngine.UI;
 using Random = System.Random;
 

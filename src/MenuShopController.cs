@@ -1,5 +1,4 @@
 using DG.Tweening;
-using DG.Tweening.Plugins;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;

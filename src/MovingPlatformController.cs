@@ -1,8 +1,6 @@
 using MoreMountains.CorgiEngine;
 using MoreMountains.Tools;
-using NodeCanvas.Framework;
 using PathologicalGames;
-using SWS;
 using UnityEngine;
 
 public class MovingPlatformController : MonoBehaviour

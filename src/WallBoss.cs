@@ -2,7 +2,6 @@ using UnityEngine;
 using PathologicalGames;
 using MoreMountains.Tools;
 using MoreMountains.CorgiEngine;
-using DarkTonic.MasterAudio;
 using DG.Tweening;
 
 /// <summary>
