@@ -1,12 +1,14 @@
 using System;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // The tests share static state (PlayerPrefs, singletons, the scene), so they run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Base of every test: the world, the engine's statics and the session flags start empty.
+/// Base of every test: the world, the engine's statics and the session flags start empty, and the
+/// example's scene builders are registered.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
@@ -20,7 +22,17 @@ public abstract class GameTest : IDisposable
         Context.Init();
         Context.InitStack();
         Time.timeScale = 1f;
+        Scenes.Register();
     }
+
+    /// <summary>Loads a scene and runs its first frame.</summary>
+    protected static void Load(string sceneName)
+    {
+        SceneManager.LoadScene(sceneName);
+        Host.Frame();
+    }
+
+    protected static string ActiveScene => SceneManager.GetActiveScene().name;
 
     public void Dispose()
     {

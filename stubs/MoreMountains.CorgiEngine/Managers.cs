@@ -33,8 +33,10 @@ namespace MoreMountains.CorgiEngine
             GameManager.Instance.Player = player;
         }
 
+        /// <summary>Loads the scene; the new one starts with time running.</summary>
         public void GotoLevel(string levelName)
         {
+            Time.timeScale = 1f;
             SceneManager.LoadScene(levelName);
         }
     }
