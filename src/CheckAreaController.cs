@@ -22,12 +22,12 @@ public class CheckAreaController : MonoBehaviour
 			checkpoint.transform.position = position;
 			// Collider is disabled so the checkpoint fires only once per load.
 			this.GetComponent<BoxCollider2D>().enabled = false;
-			// Save happens before the passed check, so the analytics check must read the same
-			// index.
+			// The passed check is read before the save marks this checkpoint passed.
+			bool firstPass = !LWDataManager.PassedCheckpoint(Context.land, Context.level, CheckpointIndex);
 			SaveData();
 			Debug.Log("CHECKPOINT HERE!");
 
-			if(!LWDataManager.PassedCheckpoint(Context.land, Context.level, CheckpointIndex)) 
+			if(firstPass) 
 			{
 				Analytics.LogEndGameWin(string.Format(
 					"LAND_{0}_LEVEL_{1}_CHECKPOINT_{2}", 
