@@ -66,9 +66,9 @@ public class CharacterApplying : MonoBehaviour {
 		}
 		GUIManager.Instance.panelLife.UpdateLife (player, player.Health);
 		for (int i = 0; i < os.Length; i++) {
-			int indexLast = os [i].listObjects.Count - 1;
+			int indexLast = -1;
 			// Scans from the end, deactivating objects at or left of the checkpoint until one
-			// ahead is found.
+			// ahead is found; with none ahead, all are dropped.
 			for (int j = os[i].listObjects.Count - 1; j >= 0; j--) {
 				if (os [i].listObjects [j].transform.position.x > checkPos.x) {
 					indexLast = j;
