@@ -1,8 +1,8 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing), a billing service that is not rebuilt. The store
-// initialises with the products the builder added, none owned. Every purchase is declined
-// (OnPurchaseFailed) unless a test's own call has marked it paid with UnityPurchasing.MarkPaid; a
-// paid purchase goes through ProcessPurchase as the store would, and a paid non-consumable stays
-// owned for the rest of the run.
+// initialises with the products the builder added, none owned. A purchase is answered at the next
+// frame, as a store answers after its dialog: declined (OnPurchaseFailed) unless a test's own call
+// has marked it paid with UnityPurchasing.MarkPaid; a paid purchase goes through ProcessPurchase as
+// the store would, and a paid non-consumable stays owned for the rest of the run.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -203,12 +203,15 @@ namespace UnityEngine.Purchasing
 
             public Store(IStoreListener listener) { this.listener = listener; }
 
-            public void InitiatePurchase(Product product)
+            public void InitiatePurchase(Product product) => ((MonoBehaviour)listener).StartCoroutine(Answer(product));
+
+            IEnumerator Answer(Product product)
             {
+                yield return null;
                 if (!paid.Remove(product.definition.id))
                 {
                     listener.OnPurchaseFailed(product, PurchaseFailureReason.UserCancelled);
-                    return;
+                    yield break;
                 }
                 product.transactionID = "transaction-" + ++transactions;
                 product.receipt = "receipt-" + transactions;
