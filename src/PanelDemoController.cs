@@ -29,7 +29,6 @@ public class PanelDemoController : MonoBehaviour
     void Awake()
     {
         ChangeCharacter(LWDataManager.currentCharacter);
-        ChangeWeapon(0);
     }
     public void ChangeCharacter(int index)
     {
