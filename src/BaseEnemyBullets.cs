@@ -63,15 +63,6 @@ public class BaseEnemyBullets : MonoBehaviour
     }
 
     /// <summary>
-    /// The start of the next step is taken after the frame's moves, so a shot placed anew does not
-    /// cast a ray from where it was before.
-    /// </summary>
-    void LateUpdate()
-    {
-        lastPosition = transform.position;
-    }
-
-    /// <summary>
     /// Casts from where the last ray ended to where the projectile is now.
     /// </summary>
     protected void Raycast()
