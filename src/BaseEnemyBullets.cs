@@ -24,6 +24,7 @@ public class BaseEnemyBullets : MonoBehaviour
     protected RaycastHit2D raycast;
 
     Vector3 lastPosition;
+    bool isRayStarted;
 
     protected virtual void Awake()
     {
@@ -34,7 +35,7 @@ public class BaseEnemyBullets : MonoBehaviour
     {
         isDestroy = false;
         TimeToLive = LifeTime;
-        lastPosition = transform.position;
+        isRayStarted = false;
     }
 
     public void Initialize(GameObject owner, Vector2 direction, Vector2 speed)
@@ -42,7 +43,7 @@ public class BaseEnemyBullets : MonoBehaviour
         this.owner = owner;
         Direction = direction;
         Speed = speed;
-        lastPosition = transform.position;
+        isRayStarted = false;
     }
 
     protected virtual void FixedUpdate()
@@ -63,10 +64,16 @@ public class BaseEnemyBullets : MonoBehaviour
     }
 
     /// <summary>
-    /// Casts from where the last ray ended to where the projectile is now.
+    /// Casts from where the last ray ended to where the projectile is now; after the projectile is
+    /// enabled or initialised, the first ray starts where it is then, not where it was before.
     /// </summary>
     protected void Raycast()
     {
+        if (!isRayStarted)
+        {
+            lastPosition = transform.position;
+            isRayStarted = true;
+        }
         Vector3 step = transform.position - lastPosition;
         raycast = MMDebug.RayCast(lastPosition, step, step.magnitude, TargetLayer, Color.red, true);
         lastPosition = transform.position;
