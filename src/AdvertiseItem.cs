@@ -42,7 +42,7 @@ public class AdvertiseItem : MonoBehaviour {
         }
     }
 
-    void onEnable() {
+    void OnEnable() {
         tapObj.SetActive(false);
         GetComponent<Animator>().enabled = false;
     }

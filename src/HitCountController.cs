@@ -29,7 +29,7 @@ public class HitCountController : MonoBehaviour {
 	
 	}
 
-	void OnEnble(){
+	void OnEnable(){
 		timeLastHit = Time.time;
 		numberHit = 0;
 	}
