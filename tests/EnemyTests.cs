@@ -380,8 +380,9 @@ public class EnemyTests : GameTest
         FightingArea area = Fight(new[] { Shooter() }, new[] { E(1, 0, 102), E(1, 1, 103), E(1, 1.2f, 104) });
         Host.Run(0.5f);
         Kill(area.enemySpawm);
-        Host.Run(0.6f);
+        Host.Frame();
         Assert.False(L.gui.panelGo.activeSelf);
+        Host.Run(0.6f);
         Object.Destroy(area.enemySpawm[1]);
         Host.Run(0.2f);
         Assert.Equal((3, false), (area.numberEnemySpawm, L.gui.panelGo.activeSelf));
