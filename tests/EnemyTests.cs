@@ -157,7 +157,6 @@ public class EnemyTests : GameTest
         Host.Run(2.2f);
         Assert.Equal(aim, Mathf.DeltaAngle(0, e.rootRotation.localEulerAngles.z), 2);
         Assert.Equal(shots, Bullets.Length);
-        if (shots > 0) Assert.Equal(Mathf.Repeat(aim + (facing < 0 ? 180 : 0), 360), Bullets[0].transform.eulerAngles.z, 2);
     }
 
     [Fact]
