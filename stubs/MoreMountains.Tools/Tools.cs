@@ -9,18 +9,7 @@ namespace MoreMountains.Tools
     {
         protected static T _instance;
 
-        public static T Instance
-        {
-            get
-            {
-                if (_instance == null)
-                {
-                    _instance = FindObjectOfType<T>();
-                    if (_instance == null) _instance = new GameObject(typeof(T).Name).AddComponent<T>();
-                }
-                return _instance;
-            }
-        }
+        public static T Instance => _instance != null ? _instance : _instance = SingletonLookup.FindOrCreate<T>();
 
         protected virtual void Awake()
         {
@@ -33,18 +22,7 @@ namespace MoreMountains.Tools
     {
         protected static T _instance;
 
-        public static T Instance
-        {
-            get
-            {
-                if (_instance == null)
-                {
-                    _instance = FindObjectOfType<T>();
-                    if (_instance == null) _instance = new GameObject(typeof(T).Name).AddComponent<T>();
-                }
-                return _instance;
-            }
-        }
+        public static T Instance => _instance != null ? _instance : _instance = SingletonLookup.FindOrCreate<T>();
 
         protected virtual void Awake()
         {
@@ -57,6 +35,16 @@ namespace MoreMountains.Tools
             {
                 Destroy(gameObject);
             }
+        }
+    }
+
+    static class SingletonLookup
+    {
+        /// <summary>The one in the scene, or a new one on a new game object.</summary>
+        internal static T FindOrCreate<T>() where T : Component
+        {
+            T found = Object.FindObjectOfType<T>();
+            return found != null ? found : new GameObject(typeof(T).Name).AddComponent<T>();
         }
     }
 
