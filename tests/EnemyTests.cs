@@ -10,48 +10,48 @@ using Object = UnityEngine.Object;
 /// <summary>Jobs 15, 16, 17, 23, 25: enemies, bullets, markers and fight zones built as a level holds them.</summary>
 public class EnemyTests : GameTest
 {
-    static LevelScene L => LevelScene.Current;
+    static LevelScene Level => LevelScene.Current;
     static BulletBehavior[] Bullets => All<BulletBehavior>();
-    static Collider2D PlayerBox => L.Player.GetComponent<Collider2D>();
+    static Collider2D PlayerBox => Level.Player.GetComponent<Collider2D>();
     static T[] All<T>() where T : Object => Object.FindObjectsOfType<T>();
 
     static GameObject Bullet(float life = 5f)
     {
-        GameObject p = Prefab("Bullet");
-        BulletBehavior b = p.AddComponent<BulletBehavior>();
-        p.GetComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.2f);
-        b.speedDefault = 10;
-        b.timeLifeDefault = life;
-        b.objectMask = LayerMask.GetMask("Player");
-        return p;
+        GameObject prefab = Prefab("Bullet");
+        BulletBehavior bullet = prefab.AddComponent<BulletBehavior>();
+        prefab.GetComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.2f);
+        bullet.speedDefault = 10;
+        bullet.timeLifeDefault = life;
+        bullet.objectMask = LayerMask.GetMask("Player");
+        return prefab;
     }
 
     static GameObject Shooter(bool walker = false, bool spread = false)
     {
-        GameObject p = Prefab(walker ? "Walker" : "Shooter");
-        p.AddComponent<Health>();
-        p.AddComponent<Animator>();
-        if (walker) p.AddComponent<AISimpleWalk>().Speed = 1;
-        EnemyShooting s = spread ? p.AddComponent<EnemySpreadShoot>() : p.AddComponent<EnemyShooting>();
-        s.rootRotation = Go("Gun", p.transform).transform;
-        s.bulletSpawm = Go("Muzzle", s.rootRotation).transform;
-        s.bulletSpawm.localPosition = new Vector3(1, 0.5f, 0);
-        s.gunBurst = Go("Burst", p.transform, false);
-        s.bulletPrefab = Bullet();
-        s.playerLayer = LayerMask.GetMask("Player");
-        s.objectlayer = LayerMask.GetMask("Default");
-        s.distanceShoot = 10;
-        s.fireRate = 1;
-        s.timeOutEachBullet = 0.1f;
-        return p;
+        GameObject prefab = Prefab(walker ? "Walker" : "Shooter");
+        prefab.AddComponent<Health>();
+        prefab.AddComponent<Animator>();
+        if (walker) prefab.AddComponent<AISimpleWalk>().Speed = 1;
+        EnemyShooting shooter = spread ? prefab.AddComponent<EnemySpreadShoot>() : prefab.AddComponent<EnemyShooting>();
+        shooter.rootRotation = Go("Gun", prefab.transform).transform;
+        shooter.bulletSpawm = Go("Muzzle", shooter.rootRotation).transform;
+        shooter.bulletSpawm.localPosition = new Vector3(1, 0.5f, 0);
+        shooter.gunBurst = Go("Burst", prefab.transform, false);
+        shooter.bulletPrefab = Bullet();
+        shooter.playerLayer = LayerMask.GetMask("Player");
+        shooter.objectlayer = LayerMask.GetMask("Default");
+        shooter.distanceShoot = 10;
+        shooter.fireRate = 1;
+        shooter.timeOutEachBullet = 0.1f;
+        return prefab;
     }
 
     static T Put<T>(GameObject prefab, float x, float facing = 1)
     {
-        Transform t = Object.Instantiate(prefab).transform;
-        t.position = Vector3.right * x;
-        t.localScale = new Vector3(facing, 1, 1);
-        return t.GetComponent<T>();
+        Transform enemy = Object.Instantiate(prefab).transform;
+        enemy.position = Vector3.right * x;
+        enemy.localScale = new Vector3(facing, 1, 1);
+        return enemy.GetComponent<T>();
     }
 
     /// <summary>A scene object whose Awake runs once it is set up and switched on.</summary>
@@ -73,13 +73,13 @@ public class EnemyTests : GameTest
 
     static void Camera(float x)
     {
-        L.proCamera.CameraTargets.Clear();
-        L.camera.transform.position = new Vector3(x, 0, -10);
+        Level.proCamera.CameraTargets.Clear();
+        Level.camera.transform.position = new Vector3(x, 0, -10);
     }
 
     static void MovePlayer(float x)
     {
-        L.Player.transform.position = Vector3.right * x;
+        Level.Player.transform.position = Vector3.right * x;
         Host.Run(0.1f);
     }
 
@@ -111,7 +111,7 @@ public class EnemyTests : GameTest
 
     static void Kill(IEnumerable<GameObject> enemies)
     {
-        foreach (GameObject e in enemies.ToArray()) e.GetComponent<Health>().TakeDamage(1, null);
+        foreach (GameObject shooter in enemies.ToArray()) shooter.GetComponent<Health>().TakeDamage(1, null);
     }
 
     static void Map() => Load("Contra_Map1");
@@ -120,19 +120,19 @@ public class EnemyTests : GameTest
     public void WalkerStopsForAVolleyFromItsMuzzleThenCoolsDown()
     {
         Map();
-        EnemyShooting e = Put<EnemyShooting>(Shooter(walker: true), 2);
-        e.numberBulletEachShoot = 2;
-        AISimpleWalk walk = e.GetComponent<AISimpleWalk>();
+        EnemyShooting shooter = Put<EnemyShooting>(Shooter(walker: true), 2);
+        shooter.numberBulletEachShoot = 2;
+        AISimpleWalk walk = shooter.GetComponent<AISimpleWalk>();
         Host.Run(1.95f);
         Assert.Empty(Bullets);
         Host.Run(0.1f);
         Transform first = Assert.Single(Bullets).transform;
-        float stop = e.transform.position.x;
+        float stop = shooter.transform.position.x;
         Assert.True(stop < 0.1f && !walk.enabled);
-        Assert.Equal(e.bulletSpawm.position.y, first.position.y, 3);
-        Assert.InRange(first.position.x - e.bulletSpawm.position.x, 0.01f, 0.5f);
+        Assert.Equal(shooter.bulletSpawm.position.y, first.position.y, 3);
+        Assert.InRange(first.position.x - shooter.bulletSpawm.position.x, 0.01f, 0.5f);
         Host.Run(0.25f);
-        Assert.Equal((2, true, stop), (Bullets.Length, walk.enabled, e.transform.position.x));
+        Assert.Equal((2, true, stop), (Bullets.Length, walk.enabled, shooter.transform.position.x));
         Host.Run(0.8f);
         Assert.Equal(2, Bullets.Length);
         Host.Run(0.3f);
@@ -148,14 +148,14 @@ public class EnemyTests : GameTest
     public void AnyAngleShooterAimsOnlyInItsWindowAndRange(int facing, float px, float py, float aim, int shots)
     {
         Map();
-        EnemyShooting e = Put<EnemyShooting>(Shooter(), 0, facing);
-        e.canShootAnyAngle = true;
-        e.minAngle = -10; e.maxAngle = 60;
-        e.rootRotation.localEulerAngles = new Vector3(0, 0, 20);
-        L.Player.GetComponent<CorgiController>().enabled = false;
-        L.Player.transform.position = new Vector3(px, py, 0);
+        EnemyShooting shooter = Put<EnemyShooting>(Shooter(), 0, facing);
+        shooter.canShootAnyAngle = true;
+        shooter.minAngle = -10; shooter.maxAngle = 60;
+        shooter.rootRotation.localEulerAngles = new Vector3(0, 0, 20);
+        Level.Player.GetComponent<CorgiController>().enabled = false;
+        Level.Player.transform.position = new Vector3(px, py, 0);
         Host.Run(2.2f);
-        Assert.Equal(aim, Mathf.DeltaAngle(0, e.rootRotation.localEulerAngles.z), 2);
+        Assert.Equal(aim, Mathf.DeltaAngle(0, shooter.rootRotation.localEulerAngles.z), 2);
         Assert.Equal(shots, Bullets.Length);
     }
 
@@ -165,14 +165,14 @@ public class EnemyTests : GameTest
         foreach ((int count, int step, float[] angles) in new[] { (3, 15, new[] { 15f, 30, 45 }), (4, 10, new[] { 15f, 25, 35, 45 }) })
         {
             Map();
-            EnemySpreadShoot e = Put<EnemySpreadShoot>(Shooter(spread: true), 0);
-            e.numberBullet = e.numberBulletEachShoot = count;
-            e.angleEachBullet = step;
-            e.canAutoShoot = true;
-            e.rootRotation.localEulerAngles = new Vector3(0, 0, 30);
+            EnemySpreadShoot shooter = Put<EnemySpreadShoot>(Shooter(spread: true), 0);
+            shooter.numberBullet = shooter.numberBulletEachShoot = count;
+            shooter.angleEachBullet = step;
+            shooter.canAutoShoot = true;
+            shooter.rootRotation.localEulerAngles = new Vector3(0, 0, 30);
             Host.Run(2.2f);
-            Assert.Equal(angles, Bullets.Select(b => (float)Math.Round(b.transform.eulerAngles.z, 1)).OrderBy(z => z));
-            Assert.Equal(0f, e.rootRotation.localEulerAngles.z);
+            Assert.Equal(angles, Bullets.Select(bullet => (float)Math.Round(bullet.transform.eulerAngles.z, 1)).OrderBy(z => z));
+            Assert.Equal(0f, shooter.rootRotation.localEulerAngles.z);
         }
     }
 
@@ -199,7 +199,7 @@ public class EnemyTests : GameTest
         wall.SetActive(false);
         Host.Run(1.95f);
         Assert.Equal(-1, walker.transform.localScale.x);
-        Assert.Equal((true, auto.bulletSpawm.position, L.Player.transform.position), (line.enabled, line.GetPosition(0), line.GetPosition(1)));
+        Assert.Equal((true, auto.bulletSpawm.position, Level.Player.transform.position), (line.enabled, line.GetPosition(0), line.GetPosition(1)));
         Assert.Empty(Bullets);
         Host.Run(0.15f);
         Assert.False(line.enabled);
@@ -215,8 +215,8 @@ public class EnemyTests : GameTest
         up.eulerAngles = Vector3.forward * 90;
         back.eulerAngles = Vector3.forward * 180;
         up.GetComponent<BulletBehavior>().canFly = back.GetComponent<BulletBehavior>().canFly = true;
-        BulletBoundController bound = Go<BulletBoundController>("BulletBound", L.camera.transform, false);
-        bound.cam = L.camera;
+        BulletBoundController bound = Go<BulletBoundController>("BulletBound", Level.camera.transform, false);
+        bound.cam = Level.camera;
         bound.boxL = Box(Go("Left", bound.transform), 1, 10);
         bound.boxR = Box(Go("Right", bound.transform), 1, 10);
         On(bound);
@@ -226,7 +226,7 @@ public class EnemyTests : GameTest
         Host.Run(0.4f);
         Assert.False(up.gameObject.activeSelf || back.gameObject.activeSelf);
         Assert.InRange(back.position.x, -6f, -5f);
-        float edge = 5 * 16f / 9 + 0.5f, cam = L.camera.transform.position.x;
+        float edge = 5 * 16f / 9 + 0.5f, cam = Level.camera.transform.position.x;
         Assert.Equal((cam - edge, cam + edge), (bound.boxL.transform.position.x, bound.boxR.transform.position.x));
     }
 
@@ -260,7 +260,7 @@ public class EnemyTests : GameTest
         Assert.Equal(2, All<ItemShip>()[0].indexWeapon);
         MovePlayer(19);
         Assert.Empty(spawns.listObjects);
-        EnemyShooting still = All<EnemyShooting>().Single(s => s.GetComponent<AISimpleWalk>() == null);
+        EnemyShooting still = All<EnemyShooting>().Single(shooter => shooter.GetComponent<AISimpleWalk>() == null);
         Assert.Equal((3f, -1f, 4f), (still.fireRate, still.transform.localScale.x, All<WallGunController>()[0].fireRate));
     }
 
@@ -330,7 +330,7 @@ public class EnemyTests : GameTest
         EnemyFlySimple[] wave;
         for (int i = 0; (wave = All<EnemyFlySimple>()).Length == 0 && i < 130; i++) Host.Frame();
         spawner.gameObject.SetActive(false);
-        float cam = L.camera.transform.position.x, width = 5 * 32f / 9;
+        float cam = Level.camera.transform.position.x, width = 5 * 32f / 9;
         Assert.InRange(wave.Length, 1, 3);
         foreach (Transform f in wave.Select(f => f.transform))
         {
@@ -346,12 +346,12 @@ public class EnemyTests : GameTest
     public void FightLocksTheCameraSpawnsWavesInTimeThenOpensForTheCamera()
     {
         Map();
-        Go<PlayerCenterOffset>("CameraOffset").cam2D = L.proCamera;
+        Go<PlayerCenterOffset>("CameraOffset").cam2D = Level.proCamera;
         MovePlayer(28);
         FightingArea area = Fight(new[] { Shooter(walker: true), Shooter() }, new[] { E(1, 0.5f, 102, true), E(2, 1f, 104) }, new[] { E(2, 0.2f, 103) });
-        var bounds = L.bounds;
+        var bounds = Level.bounds;
         Assert.Equal((10f, 30f), (bounds.LeftBoundary, bounds.RightBoundary));
-        Assert.True(L.gui.panelFight.activeSelf && area.playerBound.activeSelf && area.enemyBound.activeSelf);
+        Assert.True(Level.gui.panelFight.activeSelf && area.playerBound.activeSelf && area.enemyBound.activeSelf);
         Host.Run(0.6f);
         Transform walker = Assert.Single(area.enemySpawm).transform;
         Assert.Equal(("Walker", area.transform, 5f, 2f, 1f), (walker.name, walker.parent, walker.GetComponent<EnemyShooting>().fireRate,
@@ -365,11 +365,11 @@ public class EnemyTests : GameTest
         Assert.Equal(("Shooter", 23f), (last.name, last.transform.position.x));
         Kill(area.enemySpawm);
         Host.Frame();
-        Assert.True(L.gui.panelGo.activeSelf && !area.playerBound.activeSelf && !area.enemyBound.activeSelf);
+        Assert.True(Level.gui.panelGo.activeSelf && !area.playerBound.activeSelf && !area.enemyBound.activeSelf);
         Assert.Equal((-10f, 30f), (bounds.LeftBoundary, bounds.RightBoundary));
         Host.Run(1f);
         Assert.Equal((false, 80f), (area.gameObject.activeSelf, bounds.RightBoundary));
-        Assert.True(L.camera.transform.position.x >= 29);
+        Assert.True(Level.camera.transform.position.x >= 29);
     }
 
     [Fact]
@@ -380,14 +380,14 @@ public class EnemyTests : GameTest
         Host.Run(0.5f);
         Kill(area.enemySpawm);
         Host.Frame();
-        Assert.False(L.gui.panelGo.activeSelf);
+        Assert.False(Level.gui.panelGo.activeSelf);
         Host.Run(0.6f);
         Object.Destroy(area.enemySpawm[1]);
         Host.Run(0.2f);
-        Assert.Equal((3, false), (area.numberEnemySpawm, L.gui.panelGo.activeSelf));
+        Assert.Equal((3, false), (area.numberEnemySpawm, Level.gui.panelGo.activeSelf));
         Kill(area.enemySpawm.Skip(2));
         Host.Frame();
-        Assert.True(L.gui.panelGo.activeSelf);
+        Assert.True(Level.gui.panelGo.activeSelf);
     }
 
     [Fact]
@@ -406,8 +406,8 @@ public class EnemyTests : GameTest
             return marker;
         }).ToArray();
         builder.SaveConfig();
-        Assert.Equal(new[] { 0f, 0.5f, 1f, 2f }, config.listEnemy.Select(e => e.timeOut));
-        Assert.Equal(new[] { 4, 2, 3, 1 }, config.listEnemy.Select(e => e.type));
+        Assert.Equal(new[] { 0f, 0.5f, 1f, 2f }, config.listEnemy.Select(shooter => shooter.timeOut));
+        Assert.Equal(new[] { 4, 2, 3, 1 }, config.listEnemy.Select(shooter => shooter.type));
         Assert.Equal((new Vector3(103, 2, 0), new Vector3(100, 2, 0), true), (config.listEnemy[0].position, config.localPos, config.dirty));
     }
 
