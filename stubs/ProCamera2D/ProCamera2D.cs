@@ -8,8 +8,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
     public class CameraTarget
     {
         public Transform TargetTransform;
-        public float TargetInfluenceH = 1f;
-        public float TargetInfluenceV = 1f;
         public Vector2 TargetOffset;
     }
 
@@ -20,13 +18,7 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         public CameraTarget AddCameraTarget(Transform targetTransform, float targetInfluenceH = 1f, float targetInfluenceV = 1f,
             float duration = 0f, Vector2 targetOffset = default)
         {
-            var target = new CameraTarget
-            {
-                TargetTransform = targetTransform,
-                TargetInfluenceH = targetInfluenceH,
-                TargetInfluenceV = targetInfluenceV,
-                TargetOffset = targetOffset
-            };
+            var target = new CameraTarget { TargetTransform = targetTransform, TargetOffset = targetOffset };
             CameraTargets.Add(target);
             return target;
         }
@@ -60,13 +52,11 @@ namespace Com.LuisPedroFonseca.ProCamera2D
     public class ProCamera2DShake : MonoBehaviour
     {
         public int shakes { get; private set; }
-        public Vector2 lastStrength { get; private set; }
 
         public void Shake(float shakeDuration, Vector2 strength, int vibrato = 10, float randomness = 0.1f, float initialAngle = -1f,
             Vector3 startAt = default, float smoothness = 0.1f, bool ignoreTimeScale = false)
         {
             shakes++;
-            lastStrength = strength;
         }
     }
 }

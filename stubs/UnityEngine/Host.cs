@@ -556,7 +556,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime => unscaledDelta;
         public static float time => (float)now;
         public static float unscaledTime => (float)unscaledNow;
-        public static float realtimeSinceStartup => (float)unscaledNow;
         public static int frameCount { get; private set; }
         internal static double timeAsDouble => now;
         internal static double unscaledTimeAsDouble => unscaledNow;

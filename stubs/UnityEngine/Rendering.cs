@@ -32,8 +32,6 @@ namespace UnityEngine
     {
         [SerializeField] Vector3[] m_Positions = new Vector3[0];
 
-        public int positionCount => m_Positions.Length;
-
         public void SetVertexCount(int count) => System.Array.Resize(ref m_Positions, count);
         public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
         public Vector3 GetPosition(int index) => m_Positions[index];
@@ -94,8 +92,6 @@ namespace UnityEngine
         public void SetTrigger(string name) => parameters[name] = true;
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetFloat(string name, float value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
 
         public void Rebind()
         {
