@@ -288,6 +288,7 @@ public class ItemTests : GameTest
         ObjectSecret secret = Box(Go("Secret", null, false), 1, 1).gameObject.AddComponent<ObjectSecret>();
         secret.timeMove = 0.5f;
         secret.speedMove = 2;
+        secret.gameObject.AddComponent<CorgiController>().Gravity = 0;
         secret.gameObject.SetActive(true);
         Host.Run(0.25f);
         Assert.False(secret.GetComponent<Collider2D>().enabled);

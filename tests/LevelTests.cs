@@ -58,7 +58,7 @@ public class LevelTests : GameTest
     {
         LWDataManager.SetCurrentCheckpoint(0, 0, 2);
         LWDataManager.SetLevelGun(2);
-        LWDataManager.SetLevelHealth(5);
+        LWDataManager.SetLevelHealth(6);
         LWDataManager.SetWeaponLevel(0, "-1", 2);
         ObjectSpawnController2 mixed = null, behind = null;
         OnLevel(level =>
@@ -71,8 +71,8 @@ public class LevelTests : GameTest
         Assert.Equal(new Vector3(35, 12, 0), P.GetComponentInChildren<PlayerCheckPoint>().savePoint);
         Assert.Equal(35f, P.transform.position.x);
         Assert.Equal(2, P.GetComponent<PlayerBulletStorage>().currentWeaponIndex);
-        Assert.Equal(3, P.Health);
-        Assert.Equal(3, Lit(L.life));
+        Assert.Equal(5, P.Health);
+        Assert.Equal(5, Lit(L.life));
         Assert.Equal(new[] { "Spawn70", "Spawn60" }, mixed.listObjects.Select(s => s.name));
         Assert.All(mixed.GetComponentsInChildren<ObjectSpawner>(true).Skip(2), s => Assert.False(s.gameObject.activeSelf));
         Assert.Empty(behind.listObjects);

@@ -26,18 +26,14 @@ namespace MoreMountains.CorgiEngine
         public GameObject shieldEffect;
         public bool isTesting;
 
-        /// <summary>This run's parameters, copied from the defaults when the player appears.</summary>
+        /// <summary>This run's parameters: the instance's own defaults, as no override is set.</summary>
         public CharacterBehaviorParameters BehaviorParameters { get; private set; }
         public bool IsDead { get; private set; }
         public Transform PlayerTransform => transform;
 
         protected virtual void Awake()
         {
-            BehaviorParameters = new CharacterBehaviorParameters
-            {
-                MaxHealth = defaultBehaviorParameters.MaxHealth,
-                InitHealth = defaultBehaviorParameters.InitHealth
-            };
+            BehaviorParameters = defaultBehaviorParameters;
             Health = BehaviorParameters.InitHealth;
         }
 

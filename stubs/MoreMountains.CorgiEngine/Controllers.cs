@@ -38,9 +38,10 @@ namespace MoreMountains.CorgiEngine
             {
                 BoxCollider2D box = GetComponent<BoxCollider2D>();
                 Vector3 bottom = box != null ? new Vector3(box.bounds.center.x, box.bounds.min.y) : transform.position;
+                bool wasEnabled = box != null && box.enabled;
                 if (box != null) box.enabled = false;
                 RaycastHit2D ground = Physics2D.Raycast(bottom + Vector3.up * Skin, Vector2.down, Skin - move.y, PlatformMask);
-                if (box != null) box.enabled = true;
+                if (box != null) box.enabled = wasEnabled;
                 if (ground)
                 {
                     move.y = ground.point.y - bottom.y;
