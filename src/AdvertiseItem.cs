@@ -100,7 +100,7 @@ public class AdvertiseItem : MonoBehaviour {
         for (int i = 6; i < awardPrefab.Length; i++) {
             ItemBullet _itemBullet = awardPrefab[i].GetComponent<ItemBullet>();
             int _indexWeapon = _itemBullet.indexWeapon ;
-            if (_indexWeapon != currentWeaponIndex) {
+            if (_indexWeapon + 1 != currentWeaponIndex) {
                 listReward.Add(awardPrefab[i]);
             }
         }

@@ -60,9 +60,9 @@ public class EnemyShooting : EnemyBaseShooting
 
     void Update()
     {
-        // Scale x negative means facing right here; directionShooting is +1 for right, -1 for
+        // Scale x positive means facing right here; directionShooting is +1 for right, -1 for
         // left.
-        directionShooting = transform.localScale.x < 0 ? 1 : -1;
+        directionShooting = transform.localScale.x > 0 ? 1 : -1;
         // Dead enemies neither count down nor shoot.
         if (health.CurrentHealth <= 0)
         {

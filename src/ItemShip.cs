@@ -70,6 +70,7 @@ public class ItemShip : MonoBehaviour {
             // Detached before anything else, so the item survives when the ship is destroyed with
             // its children.
             item.transform.parent = null;
+            item.GetComponent<Collider2D>().enabled = true;
             item.enabled = true;
             // After a tap, the ship leaves in level flight at five times its speed.
             speedX = 5 * speedX;

@@ -59,6 +59,9 @@ public class MapLevelButton : MonoBehaviour
     public void UpdateUI()
     {
         levelText.text = String.Format("{0}-{1}", zone + 1, level + 1);
+        transform.localScale = Vector3.one;
+        button.interactable = true;
+        characterImage.SetActive(false);
 
         // Progress is stored as "land-level" text; an entry without a dash or a number makes the
         // parse below throw.
@@ -113,6 +116,7 @@ public class MapLevelButton : MonoBehaviour
             if (LWDataManager.PassedCheckpoint(zone, level, i))
             {
                
+                checkpoints[i].gameObject.SetActive(true);
                 // The current checkpoint pulses in a loop; DOKill elsewhere stops a pulse left
                 // over from an earlier refresh.
                 if (i == LWDataManager.CurrentCheckpoint(zone, level))

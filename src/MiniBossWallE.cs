@@ -478,6 +478,7 @@ public class MiniBossWallE : BaseMonster
     public override void Die()
     {
         base.Die();
+        StopMove();
         // Bullets still alive when the boss dies are deactivated so they stop hitting the player.
         foreach (Transform bullet in listBulletPool)
         {

@@ -39,7 +39,7 @@ public class ObjectEndZone : MonoBehaviour {
 			
 			GUIManager.Instance.panelReward.gameObject.SetActive (true);
 			// Ownership decides which reward item the panel shows and whether gold is added.
-			if (LWDataManager.IsOwnedCharacter (characterReward.characterID)) {
+			if (!LWDataManager.IsOwnedCharacter (characterReward.characterID)) {
 				GUIManager.Instance.panelReward.isCharacterReward = false;
 				GUIManager.Instance.panelReward.SetData (characterReward);
 				LWDataManager.SetOwnedCharacter (characterReward.characterID, true);

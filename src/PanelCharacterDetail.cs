@@ -58,7 +58,7 @@ public class PanelCharacterDetail : MonoBehaviour
     {
         Context.Confirm.AddMessageYesNo("Are you sure to buy this pack?", ((e) =>
         {
-            if (LWDataManager.GetGolds() > data.priceCoin)
+            if (LWDataManager.GetGolds() >= data.priceCoin)
             {
                 LWDataManager.MinusGolds(data.priceCoin);
 

@@ -258,8 +258,13 @@ public class BossTests : GameTest
         Assert.Equal(20 / 255f, boss.skeletonRenderer.skeleton.color.g, 0.01f);
         Host.Run(1f);
         Assert.Equal(Color.white, boss.skeletonRenderer.skeleton.color);
+        RunUntil(() => State(boss) == "Move");
+        Host.Run(0.1f);
         Hit(boss, boss.CurrentHealth);
         Assert.Empty(Live("WallEBullet"));
+        float x = boss.transform.position.x;
+        Host.Run(2f);
+        Assert.Equal(x, boss.transform.position.x);
         Assert.Empty(Host.errors);
     }
 

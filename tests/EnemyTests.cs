@@ -120,8 +120,9 @@ public class EnemyTests : GameTest
     public void WalkerStopsForAVolleyFromItsMuzzleThenCoolsDown()
     {
         Map();
-        EnemyShooting shooter = Put<EnemyShooting>(Shooter(walker: true), 2);
+        EnemyShooting shooter = Put<EnemyShooting>(Shooter(walker: true), 2, -1);
         shooter.numberBulletEachShoot = 2;
+        shooter.bulletPrefab.GetComponent<BulletBehavior>().objectMask = 0;
         AISimpleWalk walk = shooter.GetComponent<AISimpleWalk>();
         Host.Run(1.95f);
         Assert.Empty(Bullets);
@@ -130,7 +131,7 @@ public class EnemyTests : GameTest
         float stop = shooter.transform.position.x;
         Assert.True(stop < 0.1f && !walk.enabled);
         Assert.Equal(shooter.bulletSpawm.position.y, first.position.y, 3);
-        Assert.InRange(first.position.x - shooter.bulletSpawm.position.x, 0.01f, 0.5f);
+        Assert.InRange(shooter.bulletSpawm.position.x - first.position.x, 0.01f, 0.5f);
         Host.Run(0.25f);
         Assert.Equal((2, true, stop), (Bullets.Length, walk.enabled, shooter.transform.position.x));
         Host.Run(0.8f);
@@ -181,24 +182,24 @@ public class EnemyTests : GameTest
     {
         Map();
         GameObject prefab = Shooter();
-        EnemyShooting still = Put<EnemyShooting>(prefab, -12), walker = Put<EnemyShooting>(Shooter(walker: true), -14), auto = Put<EnemyShooting>(prefab, 5, -1);
+        EnemyShooting still = Put<EnemyShooting>(prefab, -12, -1), walker = Put<EnemyShooting>(Shooter(walker: true), -14), auto = Put<EnemyShooting>(prefab, 5, -1);
         still.canChangeDirection = walker.canChangeDirection = true;
         still.fireRate = walker.fireRate = 0;
         walker.GetComponent<AISimpleWalk>().Speed = 0;
-        walker.GetComponent<AISimpleWalk>().SetDirection(true);
+        walker.GetComponent<AISimpleWalk>().SetDirection(false);
         GameObject wall = Go("Wall");
         wall.transform.position = Vector3.left * 9;
         Box(wall, 0.5f, 3);
         auto.canAutoShoot = auto.isDrawRay = true;
         LineRenderer line = auto.lineRender = auto.gameObject.AddComponent<LineRenderer>();
         line.enabled = false;
-        Put<EnemyShooting>(prefab, 3, -1);
+        Put<EnemyShooting>(prefab, 3);
         Put<Health>(prefab, 0).CurrentHealth = 0;
         Host.Run(0.1f);
-        Assert.Equal((-1f, 1f), (still.transform.localScale.x, walker.transform.localScale.x));
+        Assert.Equal((1f, -1f), (still.transform.localScale.x, walker.transform.localScale.x));
         wall.SetActive(false);
         Host.Run(1.95f);
-        Assert.Equal(-1, walker.transform.localScale.x);
+        Assert.Equal(1, walker.transform.localScale.x);
         Assert.Equal((true, auto.bulletSpawm.position, Level.Player.transform.position), (line.enabled, line.GetPosition(0), line.GetPosition(1)));
         Assert.Empty(Bullets);
         Host.Run(0.15f);

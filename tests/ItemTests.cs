@@ -68,7 +68,7 @@ public class ItemTests : GameTest
         crate.explosionPrefab = Prefab("Explosion");
         crate.explosionScale = 2;
         crate.awardPrefab = new[] { "Health", "A1", "A2", "A3", "A4", "Slot5" }.Select(Pickup)
-            .Append(BulletItem(Pickup("Bullet0"), 0)).Append(BulletItem(Pickup("Bullet2"), 2)).ToArray();
+            .Append(BulletItem(Pickup("Gun1"), 0)).Append(BulletItem(Pickup("Gun3"), 2)).ToArray();
         return crate;
     });
 
@@ -250,10 +250,10 @@ public class ItemTests : GameTest
         Assert.Null(tap());
         Assert.Single(Pooled());
         Advertisement.MakeReady(ShowResult.Finished);
-        Assert.Equal(new[] { "A1", "A2", "A3", "A4", "Bullet2" }, tap());
+        Assert.Equal(new[] { "A1", "A2", "A3", "A4", "Gun1", "Gun3" }, tap());
         player.Health = 2;
-        storage.SetWeapon(2);
-        Assert.Equal(new[] { "Health", "A1", "A2", "A3", "A4", "Bullet0" }, tap());
+        storage.SetWeapon(3);
+        Assert.Equal(new[] { "Health", "A1", "A2", "A3", "A4", "Gun1" }, tap());
     }
 
     [Fact]
@@ -266,7 +266,7 @@ public class ItemTests : GameTest
         Assert.True(ship.transform.position.y > 2);
         Assert.Equal(-4f, ship.gravity);
         ship.SendMessage("OnMouseUpAsButton");
-        Assert.True(item.transform.parent == null && item.enabled);
+        Assert.True(item.transform.parent == null && item.enabled && item.GetComponent<Collider2D>().enabled);
         Assert.Equal(10f, ship.speedX);
         shotShip.OnTriggerEnter2D(touch);
         GameObject shot = Go("Shot");

@@ -199,22 +199,21 @@ public class LevelTests : GameTest
         Load("Contra_Map3");
         Touch(zone);
         Assert.True(L.reward.gameObject.activeSelf);
-        Assert.Equal("2000 coins", L.reward.characterName.text);
-        Assert.Equal(2000, LWDataManager.GetGolds());
+        Assert.Equal("Character 3", L.reward.characterName.text);
+        Assert.True(LWDataManager.IsOwnedCharacter(3) && LWDataManager.GetGolds() == 0);
         Assert.True(LWDataManager.PassLevelReal(1, 0) && LWDataManager.PassedCheckpoint(0, 2, 5));
         Assert.Equal(-1, LWDataManager.CurrentCheckpoint(0, 2));
         L.reward.ClaimReward();
         Host.Run(0.5f);
-        Assert.Equal("upgrade", MenuScene.Current.Showing());
+        Assert.Equal("map", MenuScene.Current.Showing());
 
-        LWDataManager.SetOwnedCharacter(3, true);
         Load("Contra_Map3");
         Touch(zone);
-        Assert.Equal("Character 3", L.reward.characterName.text);
+        Assert.Equal("2000 coins", L.reward.characterName.text);
         Assert.Equal(2000, LWDataManager.GetGolds());
         L.reward.ClaimReward();
         Host.Run(0.5f);
-        Assert.Equal("map", MenuScene.Current.Showing());
+        Assert.Equal("upgrade", MenuScene.Current.Showing());
         Assert.Empty(Host.errors);
     }
 

@@ -359,7 +359,10 @@ public class MenuTests : GameTest
         Assert.Equal(("0-2", "0-2", 3), (LWDataManager.GetCurrentProcess(), LWDataManager.GetCurrentSelect(), LWDataManager.CurrentCheckpoint(0, 2)));
         Assert.True(LWDataManager.PassLevelReal(0, 2));
         Assert.Equal(new[] { true, true, true, true, false }, Enumerable.Range(0, 5).Select(i => LWDataManager.PassedCheckpoint(0, 2, i)));
-        Assert.StartsWith("levelState2 1.2", State(menu.levelButtons[2]));
+        MapLevelButton[] b = menu.levelButtons;
+        Assert.Equal(new[] { "levelState1 1 True 1-1", "levelState2 1.2 True 1-3" }, new[] { b[0], b[2] }.Select(State));
+        Assert.Equal((false, true), (Active(b[0], "characterImage"), Active(b[2], "characterImage")));
+        Assert.Equal(4, ((Image[])b[2].Get("checkpoints")).Count(c => c.gameObject.activeSelf));
 
         menu.levelButtons[0].OnClickLevelButton();
         Host.Press(KeyCode.Escape);

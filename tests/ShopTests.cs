@@ -164,10 +164,10 @@ public class ShopTests : GameTest
     [Fact]
     public void ACharacterIsBoughtWithCoinsAndShowsUnlockedInTheUpgradeAfterTheReward()
     {
-        MenuScene menu = Menu(12000);
+        MenuScene menu = Menu(10000);
         OpenShop(menu, true);
         Text coins = (Text)menu.coinBar.Get("coinText");
-        Assert.Equal("12000", coins.text);
+        Assert.Equal("10000", coins.text);
         menu.characterCards[1].OnClickBuyCharacter();
         PanelCharacterDetail detail = menu.characterDetail;
         Assert.Equal("Character 2", detail.textName.text);
@@ -178,8 +178,8 @@ public class ShopTests : GameTest
 
         detail.OnClickBuyCoin();
         Context.Confirm.OnClickYes();
-        Assert.Equal(2500, LWDataManager.GetGolds());
-        Assert.Equal("2500", coins.text);
+        Assert.Equal(500, LWDataManager.GetGolds());
+        Assert.Equal("500", coins.text);
         Assert.True(LWDataManager.IsOwnedCharacter(2) && LWDataManager.IsOwnedPack("pack1"));
         Assert.Equal("owned", Text(menu.characterCards[1], "priceText"));
         Assert.Equal("not available", Text(menu.characterCards[3], "priceText"));
@@ -197,7 +197,7 @@ public class ShopTests : GameTest
         Assert.Null(menu.characterButtons[2].headImage.GetComponent<_2dxFX_GrayScale>());
         LWDataManager.AddGolds(1);
         MessageBroker.Default.Publish(new ShopMessages.CoinMessage());
-        Assert.Equal("2500", coins.text);
+        Assert.Equal("500", coins.text);
         Assert.Empty(Host.errors);
     }
 
