@@ -250,7 +250,8 @@ public class EnemyShooting : EnemyBaseShooting
             {
                 gunBurst.SetActive(true);
             }
-            // 0 when facing right, 1 when facing left; multiplied by 180 to flip the bullet.
+            // 0 when facing right, 1 when facing left; a left-facing bullet is turned to 180 minus
+            // the gun's local angle, the way the flipped scale draws the gun.
             int direction = transform.localScale.x > 0 ? 0 : 1;
             if (i != 0)
             {
@@ -271,7 +272,7 @@ public class EnemyShooting : EnemyBaseShooting
             {
                 bullet.transform.parent = null;
             }
-            bullet.transform.localEulerAngles = new Vector3(0, 0, direction * 180);
+            bullet.transform.localEulerAngles = new Vector3(0, 0, direction * (180 - 2 * rootRotation.localEulerAngles.z));
             // Unparented before flight so the bullet does not follow the enemy.
             bullet.transform.parent = null;
             bullet.gameObject.SetActive(true);

@@ -40,11 +40,11 @@ public class ObjectEndZone : MonoBehaviour {
 			GUIManager.Instance.panelReward.gameObject.SetActive (true);
 			// Ownership decides which reward item the panel shows and whether gold is added.
 			if (!LWDataManager.IsOwnedCharacter (characterReward.characterID)) {
-				GUIManager.Instance.panelReward.isCharacterReward = false;
+				GUIManager.Instance.panelReward.isCharacterReward = true;
 				GUIManager.Instance.panelReward.SetData (characterReward);
 				LWDataManager.SetOwnedCharacter (characterReward.characterID, true);
 			} else {
-				GUIManager.Instance.panelReward.isCharacterReward = true;
+				GUIManager.Instance.panelReward.isCharacterReward = false;
 				GUIManager.Instance.panelReward.SetData (coinReward);
 				// The gold amount is fixed here, not taken from coinReward.
 				LWDataManager.AddGolds (2000);

@@ -158,6 +158,8 @@ public class EnemyTests : GameTest
         Host.Run(2.2f);
         Assert.Equal(aim, Mathf.DeltaAngle(0, shooter.rootRotation.localEulerAngles.z), 2);
         Assert.Equal(shots, Bullets.Length);
+        foreach (BulletBehavior bullet in Bullets)
+            Assert.Equal(0, Mathf.DeltaAngle(facing > 0 ? aim : 180 - aim, bullet.transform.eulerAngles.z), 2);
     }
 
     [Fact]

@@ -205,7 +205,7 @@ public class LevelTests : GameTest
         Assert.Equal(-1, LWDataManager.CurrentCheckpoint(0, 2));
         L.reward.ClaimReward();
         Host.Run(0.5f);
-        Assert.Equal("map", MenuScene.Current.Showing());
+        Assert.Equal("upgrade", MenuScene.Current.Showing());
 
         Load("Contra_Map3");
         Touch(zone);
@@ -213,7 +213,7 @@ public class LevelTests : GameTest
         Assert.Equal(2000, LWDataManager.GetGolds());
         L.reward.ClaimReward();
         Host.Run(0.5f);
-        Assert.Equal("upgrade", MenuScene.Current.Showing());
+        Assert.Equal("map", MenuScene.Current.Showing());
         Assert.Empty(Host.errors);
     }
 
