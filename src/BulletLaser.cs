@@ -41,6 +41,7 @@ public class BulletLaser : MonoBehaviour
         timeOut2 = timeOutDamage;
         clipping._ClipLeft = 1f;
         clipping.enabled = true;
+        GetComponent<Collider2D>().enabled = true;
         isDestroy = false;
         Invoke("Disable", timeWait);
         if (playerShoot != null)

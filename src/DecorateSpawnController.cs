@@ -61,8 +61,7 @@ public class DecorateSpawnController : MonoBehaviour
 		// Moving the item between lists before spawning keeps it from being spawned twice.
 		listItemNotSpawn.Remove(item);
 		listItemSpawned.Add(item);
-		// Parented under this controller; despawn only deactivates the object instead of returning
-		// it to the pool.
+		// Parented under this controller; despawn returns it to the pool.
 		var obj = PathologicalGames.PoolManager.Pools["Objects"].Spawn(item.item.transform, item.pos, Quaternion.identity,transform);
 		DecoObject decoObject = new DecoObject(obj.gameObject, item);
 		
@@ -75,7 +74,7 @@ public class DecorateSpawnController : MonoBehaviour
             // Compares item references, so the same item must not appear twice in config.
             if (listDecoObject[i].data.Equals(item))
             {
-				listDecoObject[i].obj.SetActive(false);
+				PathologicalGames.PoolManager.Pools["Objects"].Despawn(listDecoObject[i].obj.transform);
 				listItemSpawned.Remove(item);
 				listItemNotSpawn.Add(item);
 				listDecoObject.RemoveAt(i);

@@ -109,7 +109,7 @@ public class DieController : MonoBehaviour {
 		// A value of -2 fades out twice as fast as the fade-in.
 		direction = -2;
 		currentGrey = 1f;
-		grayScale._EffectAmount = 0f;
+		grayScale._EffectAmount = 1f;
 		isAnimated = true;
 		imageBackground.gameObject.SetActive (false);
 	}

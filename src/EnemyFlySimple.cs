@@ -1,4 +1,5 @@
 using UnityEngine;
+using PathologicalGames;
 
 public class EnemyFlySimple : MonoBehaviour {
 	public float speed;
@@ -19,11 +20,11 @@ public class EnemyFlySimple : MonoBehaviour {
 	void Update () {
 		if (isSpawn) {
 			// Keeps flying while within 1.2 screen widths of the camera on x, then returns itself
-			// to inactive.
+			// to the pool.
 			if (Mathf.Abs (this.transform.position.x - Camera.main.transform.position.x) < screenW*1.2f) {
 				this.transform.position += new Vector3(direction,0,0)*speed*Time.deltaTime;
 			} else {
-				this.gameObject.SetActive(false);
+				PoolManager.Pools["Objects"].Despawn(transform);
 				isSpawn = false;
 			}
 		}

@@ -233,8 +233,11 @@ public class EnemyShooting : EnemyBaseShooting
         if (aiSimpleWalk != null)
         {
             aiSimpleWalk.enabled = false;
-            animator.UpdateAnimatorFloat("Speed", 0);
-            animator.UpdateAnimatorBool("Grounded", true);
+            if (animator != null)
+            {
+                animator.UpdateAnimatorFloat("Speed", 0);
+                animator.UpdateAnimatorBool("Grounded", true);
+            }
             // Walker stays stopped for the whole burst plus 0.1 s; e.g. 3 bullets 0.2 s apart
             // gives 0.5 s.
             aiSimpleWalk.StopMove((numberBulletEachShoot - 1) * timeOutEachBullet + 0.1f);
@@ -257,7 +260,10 @@ public class EnemyShooting : EnemyBaseShooting
             {
                 yield return new WaitForSeconds(timeOutEachBullet);
             }
-            animator.UpdateAnimatorBool("Firing", true);
+            if (animator != null)
+            {
+                animator.UpdateAnimatorBool("Firing", true);
+            }
             Transform bullet = PoolManager.Pools["Objects"].Spawn(bulletPrefab.transform);
             if (soundShoot != null)
             {

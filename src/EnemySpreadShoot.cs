@@ -33,8 +33,11 @@ public class EnemySpreadShoot: EnemyShooting
         if (aiSimpleWalk != null)
         {
             aiSimpleWalk.enabled = false;
-            animator.UpdateAnimatorFloat("Speed", 0);
-            animator.UpdateAnimatorBool("Grounded", true);
+            if (animator != null)
+            {
+                animator.UpdateAnimatorFloat("Speed", 0);
+                animator.UpdateAnimatorBool("Grounded", true);
+            }
             aiSimpleWalk.StopMove(timeOutEachBullet + 0.1f);
         }
         if (animator != null)

@@ -92,12 +92,12 @@ public class ExplosionBridge : MonoBehaviour {
         GetComponent<SpriteRenderer>().enabled = false;
         GetComponent<Collider2D>().enabled = false;
 
-        RaycastHit2D raycast1 = MMDebug.RayCast(originPos, Vector2.right, raycastLength, LayerMask.NameToLayer(gameObject.layer.ToString()), Color.yellow, true);
+        RaycastHit2D raycast1 = MMDebug.RayCast(originPos, Vector2.right, raycastLength, 1 << gameObject.layer, Color.yellow, true);
         if (raycast1 && raycast1.collider.GetComponent<ExplosionBridge>() != null) {
             raycast1.collider.GetComponent<ExplosionBridge>().Explosion();
         }
 
-        RaycastHit2D raycast2 = MMDebug.RayCast(originPos, -Vector2.right, raycastLength, LayerMask.NameToLayer(gameObject.layer.ToString()), Color.yellow, true);
+        RaycastHit2D raycast2 = MMDebug.RayCast(originPos, -Vector2.right, raycastLength, 1 << gameObject.layer, Color.yellow, true);
         if (raycast2 && raycast2.collider.GetComponent<ExplosionBridge>() != null) {
             raycast2.collider.GetComponent<ExplosionBridge>().Explosion();
         }

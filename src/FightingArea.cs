@@ -162,7 +162,7 @@ public class FightingArea : MonoBehaviour {
 
     public void OnTriggerEnter2D(Collider2D collision)
     {        
-        // Boundaries lock on any trigger contact before the fight starts, not just the player.
+        // Boundaries lock when the player enters before the fight starts.
         if (!isStartFighting)
         {
             if (collision.tag == "Player")
@@ -171,10 +171,10 @@ public class FightingArea : MonoBehaviour {
                 enemyBound.SetActive(true);
                 GUIManager.Instance.panelFight.SetActive(true);
                 isStartFighting = true;
+                camBound = FindObjectOfType<ProCamera2DNumericBoundaries>();
+                camBound.LeftBoundary = this.transform.position.x - boundLock;
+                camBound.RightBoundary = this.transform.position.x + boundLock;
             }
-            camBound = FindObjectOfType<ProCamera2DNumericBoundaries>();
-            camBound.LeftBoundary = this.transform.position.x - boundLock;
-            camBound.RightBoundary = this.transform.position.x + boundLock;
                 
         }
     }

@@ -65,7 +65,7 @@ public class GUIItemIngame : MonoBehaviour
         this.priceConfig = priceConfig;
         itemSprite.sprite = itemData.itemSprite;
         // Shown price is defaultPrice times priceConfig, e.g. 100 × 1.5 shows 150.
-        textPrice.text = "" + data.defaultPrice * priceConfig;
+        textPrice.text = "" + (int)(data.defaultPrice * priceConfig);
         textName.text = data.name;
 
         isSold = false;
@@ -90,10 +90,10 @@ public class GUIItemIngame : MonoBehaviour
 
     public void Buy()
     {
-        if (LWDataManager.GetGolds() >= itemData.defaultPrice * priceConfig)
+        if (LWDataManager.GetGolds() >= (int)(itemData.defaultPrice * priceConfig))
         {
-            // The charge is truncated to an int while the affordability check uses the unrounded
-            // product, e.g. 99.9 is checked against 99.9 but 99 is charged.
+            // The shown price, the check and the charge are the product truncated to an int, e.g.
+            // 99.9 is shown, checked and charged as 99.
             LWDataManager.MinusGolds((int)(itemData.defaultPrice * priceConfig));
             GUIManager.Instance.RefreshGolds();
             Sold();

@@ -6,7 +6,7 @@ using UnityEngine;
 
 /// <summary>
 /// Weighted random pick: each itemConfig entry is the weight of the itemPrefab at the same index.
-/// GetItem logs the chosen index and returns nothing.
+/// GetItem logs the chosen index, or nothing when every weight is 0, and returns nothing.
 /// </summary>
 public class ItemBonusSpawn : MonoBehaviour
 {
@@ -35,7 +35,7 @@ public class ItemBonusSpawn : MonoBehaviour
 
         // One entry is added per weight point. Weights [2, 1] give [0, 0, 1], so index 0 comes up
         // 2 times in 3. Zero weight is never picked. If every weight is 0 the list is empty and
-        // indexing it throws.
+        // nothing is picked.
         List<int> items = new List<int>();
         for (int i = 0; i < itemConfig.Count; i++)
         {
@@ -47,7 +47,8 @@ public class ItemBonusSpawn : MonoBehaviour
         Shuffle(items);
 
         int randomIndex = UnityEngine.Random.Range(0, items.Count);
-        Debug.Log(items[randomIndex]);
+        if (items.Count > 0)
+            Debug.Log(items[randomIndex]);
     }
 
     

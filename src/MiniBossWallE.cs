@@ -152,7 +152,7 @@ public class MiniBossWallE : BaseMonster
     public float MoveRange = 10f;
     [Header("Move Speed")]
     public float Speed = 1;
-    public bool GoesRightInitially = true;
+    public bool GoesRightInitially = false;
 
     [Header("Rocket")]
     [SerializeField] Transform rocketShootPosition;

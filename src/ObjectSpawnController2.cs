@@ -62,9 +62,13 @@ public class ObjectSpawnController2 : MonoBehaviour
         if(listObjects.Count > 0){
             // First check: the spawner is left of the trigger line, camera x plus distance.
             if(listObjects[listObjects.Count - 1].transform.position.x - Camera.main.transform.position.x < distance ){
-                // Second check keeps far-off spawners from firing, e.g. after a jump past them.
+                // Second check keeps far-off spawners from firing, e.g. after a jump past them; such a
+                // spawner is dropped so the ones after it can still fire.
                 if(Mathf.Abs( listObjects[listObjects.Count - 1].transform.position.x - Camera.main.transform.position.x) < minDistance ){
                     SpawnObject(listObjects.Count - 1);
+                }
+                else{
+                    listObjects.RemoveAt(listObjects.Count - 1);
                 }
             }
         }

@@ -225,7 +225,6 @@ public class BossTests : GameTest
             boss.rocketPrefab = rocket;
             boss.bulletPrefab = shot;
             boss.Speed = 5f;
-            boss.GoesRightInitially = false;
             Transform guns = Go("Guns", go.transform).transform;
             guns.eulerAngles = new Vector3(0, 0, 180);
             boss.Set("rocketShootPosition", At("RocketSpot", go.transform, 0, 1).transform).Set("rocket", Go("RocketUp", go.transform, false).transform)
@@ -353,6 +352,7 @@ public class BossTests : GameTest
         Transform blast = Live("Blast").Single().transform;
         Near(new Vector3(20, 1, -0.1f), blast.position);
         Assert.Equal((Vector3.one * 2, 1), (blast.localScale, LevelScene.Current.shake.shakes));
+        Player.transform.position = new Vector3(22, 0, 0);
         Host.Run(0.1f);
         Assert.False(parts[0].GetComponent<SpriteRenderer>().enabled || parts[0].GetComponent<Collider2D>().enabled);
         Assert.True(parts[1].alertObj.activeSelf);

@@ -26,11 +26,11 @@ public class EnemyTests : GameTest
         return prefab;
     }
 
-    static GameObject Shooter(bool walker = false, bool spread = false)
+    static GameObject Shooter(bool walker = false, bool spread = false, bool animated = true)
     {
         GameObject prefab = Prefab(walker ? "Walker" : "Shooter");
         prefab.AddComponent<Health>();
-        prefab.AddComponent<Animator>();
+        if (animated) prefab.AddComponent<Animator>();
         if (walker) prefab.AddComponent<AISimpleWalk>().Speed = 1;
         EnemyShooting shooter = spread ? prefab.AddComponent<EnemySpreadShoot>() : prefab.AddComponent<EnemyShooting>();
         shooter.rootRotation = Go("Gun", prefab.transform).transform;
@@ -94,6 +94,8 @@ public class EnemyTests : GameTest
         area.listWave = waves.Select(w => Wave(w)).ToArray();
         On(area);
         Host.Frame();
+        area.OnTriggerEnter2D(Level.ground.GetComponent<Collider2D>());
+        Assert.Equal((-10f, 80f), (Level.bounds.LeftBoundary, Level.bounds.RightBoundary));
         area.OnTriggerEnter2D(PlayerBox);
         return area;
     }
@@ -168,7 +170,7 @@ public class EnemyTests : GameTest
         foreach ((int count, int step, float[] angles) in new[] { (3, 15, new[] { 15f, 30, 45 }), (4, 10, new[] { 15f, 25, 35, 45 }) })
         {
             Map();
-            EnemySpreadShoot shooter = Put<EnemySpreadShoot>(Shooter(spread: true), 0);
+            EnemySpreadShoot shooter = Put<EnemySpreadShoot>(Shooter(walker: count == 4, spread: true, animated: count == 3), 0);
             shooter.numberBullet = shooter.numberBulletEachShoot = count;
             shooter.angleEachBullet = step;
             shooter.canAutoShoot = true;
@@ -176,6 +178,7 @@ public class EnemyTests : GameTest
             Host.Run(2.2f);
             Assert.Equal(angles, Bullets.Select(bullet => (float)Math.Round(bullet.transform.eulerAngles.z, 1)).OrderBy(z => z));
             Assert.Equal(0f, shooter.rootRotation.localEulerAngles.z);
+            Assert.True(count == 3 || shooter.GetComponent<AISimpleWalk>().enabled);
         }
     }
 
@@ -268,13 +271,13 @@ public class EnemyTests : GameTest
     }
 
     [Theory]
-    [InlineData(CamPos.Post, 12f, true)]
-    [InlineData(CamPos.Post, 13f, false)]
-    [InlineData(CamPos.Pre, -12f, false)]
-    [InlineData(CamPos.Pre, -13f, true)]
-    [InlineData(CamPos.Center, -1f, true)]
-    [InlineData(CamPos.Post, -14f, false)]
-    public void MarkerSpawnsLeftOfItsTriggerLineWithinRange(CamPos line, float x, bool spawns)
+    [InlineData(CamPos.Post, 12f, true, 0)]
+    [InlineData(CamPos.Post, 13f, false, 1)]
+    [InlineData(CamPos.Pre, -12f, false, 1)]
+    [InlineData(CamPos.Pre, -13f, true, 0)]
+    [InlineData(CamPos.Center, -1f, true, 0)]
+    [InlineData(CamPos.Post, -14f, false, 0)]
+    public void MarkerSpawnsLeftOfItsTriggerLineWithinRange(CamPos line, float x, bool spawns, int left)
     {
         Map();
         Camera(0);
@@ -283,7 +286,7 @@ public class EnemyTests : GameTest
         ObjectSpawner marker = Marker<ObjectSpawner>(Prefab("Crate"), x);
         On(controller).listObjects = new List<ObjectSpawner> { marker };
         Host.Frame();
-        Assert.Equal(!spawns, marker.gameObject.activeSelf);
+        Assert.Equal((!spawns, left), (marker.gameObject.activeSelf, controller.listObjects.Count));
     }
 
     [Fact]
@@ -312,7 +315,7 @@ public class EnemyTests : GameTest
         MovePlayer(10);
         Assert.Equal((0, 2, 3), (paths.pathCount, All<ObjectSpawm>().Length, config.data.Length));
         MovePlayer(26);
-        Assert.Equal((false, "Rock"), (tree.gameObject.activeSelf, decor.GetChild(1).name));
+        Assert.Equal((false, "Rock"), (tree.gameObject.activeSelf, decor.GetChild(0).name));
         area.OnTriggerEnter2D(PlayerBox);
         Assert.False(first.gameObject.activeSelf || area.gameObject.activeSelf || PathologicalGames.PoolManager.Pools["Objects"].IsSpawned(first.transform));
         Assert.Equal(20, Assert.Single(All<ObjectSpawm>()).transform.position.x);

@@ -433,7 +433,7 @@ public class ItemTests : GameTest
         Assert.Equal(new[] { "  [log] 0", "  [log] 2" }, log.ToString().Split(Environment.NewLine).Distinct().Order().Skip(1));
         Go<ItemBonusSpawn>("Empty").itemConfig = new[] { 0, 0 }.ToList();
         Host.Frame();
-        Assert.IsType<ArgumentOutOfRangeException>(Host.errors.Single());
+        Assert.Empty(Host.errors);
     }
 
     [Fact]
