@@ -23,6 +23,7 @@ public class ButtonCharacterUpgrade : MonoBehaviour
     [SerializeField] Text nameText;
 
     public bool isAppear = false;
+    IDisposable subscription;
 
     public bool IsOn
     {
@@ -54,7 +55,7 @@ public class ButtonCharacterUpgrade : MonoBehaviour
 
         animator = GetComponent<Animator>();
 
-        toggleButton.OnValueChangedAsObservable().Subscribe(e =>
+        subscription = toggleButton.OnValueChangedAsObservable().Subscribe(e =>
         {
             IconButton.sprite = e ? iconButtonSprite[1] : iconButtonSprite[0];
             toggleButton.transform.localScale = e ? new Vector3(1.1f, 1.1f, 1) : new Vector3(1, 1, 1);
@@ -73,6 +74,11 @@ public class ButtonCharacterUpgrade : MonoBehaviour
         characterID = characterDB.id;
 
         UpdateState();
+    }
+
+    void OnDisable()
+    {
+        subscription.Dispose();
     }
 
     void UpdateState()
@@ -96,7 +102,8 @@ public class ButtonCharacterUpgrade : MonoBehaviour
 
             foreach (var item in grayImages)
             {
-                item.AddComponent<_2dxFX_GrayScale>();
+                if (item.GetComponent<_2dxFX_GrayScale>() == null)
+                    item.AddComponent<_2dxFX_GrayScale>();
             }
         }
     }

@@ -80,6 +80,7 @@ public class ButtonGunUpgrade : MonoBehaviour
 
     public void OnDisappear()
     {
+        isAppear = false;
         gunPanel.gameObject.SetActive(false);
     }
 }

@@ -98,7 +98,7 @@ public class DemoMapPanel : MonoBehaviour
             msgText.text = "<color=yellow>continue</color>\nfrom last checkpoint";
             
             //xetcoin
-            int coinIndex = land * 12 + level * 5 + LWDataManager.CurrentCheckpoint(land, level);
+            int coinIndex = land * 15 + level * 5 + LWDataManager.CurrentCheckpoint(land, level);
             
             // Coins are charged only while the free continue flag is 1; otherwise Play is free.
             if(coinIndex < priceperCheckpoint.Length && LWDataManager.FreeCoinContinue(land,level) == 1){

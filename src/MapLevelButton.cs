@@ -117,11 +117,12 @@ public class MapLevelButton : MonoBehaviour
             {
                
                 checkpoints[i].gameObject.SetActive(true);
-                // The current checkpoint pulses in a loop; DOKill elsewhere stops a pulse left
-                // over from an earlier refresh.
+                // The current checkpoint pulses in a loop; DOKill first stops a pulse left over
+                // from an earlier refresh.
                 if (i == LWDataManager.CurrentCheckpoint(zone, level))
                 {
                     checkpoints[i].sprite = checkpointSprite[0];
+                    checkpoints[i].DOKill();
                     checkpoints[i].DOFade(0.7f, 1f).SetLoops(-1).SetEase(Ease.InOutQuad);
                 }
                 else

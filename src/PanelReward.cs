@@ -36,9 +36,9 @@ public class PanelReward : MonoBehaviour
         character.enabled = false;
         character.skeletonDataAsset = data.dataAsset;
         characterName.text = data.name;
+        character.initialSkinName = data.gunName;
         character.Clear();
         character.Initialize(true);
-        character.initialSkinName = data.gunName;
         character.enabled = true;
     }
 

@@ -126,9 +126,9 @@ public class PanelWeaponController : MonoBehaviour
         int indexCharacter = LWDataManager.currentCharacter;
         int oldLevel = LWDataManager.WeaponLevel(indexCharacter, characterDB.listGun[index].ID);
         int price = -1;
-        if (oldLevel + 1 < characterDB.listGun[indexWeapon].priceUpgrade.Length)
+        if (oldLevel + 1 < characterDB.listGun[index].priceUpgrade.Length)
         {
-            price = characterDB.listGun[indexWeapon].priceUpgrade[oldLevel + 1];
+            price = characterDB.listGun[index].priceUpgrade[oldLevel + 1];
         }
         toggleButton[index].SetInfo(characterDB.listGun[index].ID, oldLevel, characterDB.listGun[index].itemSprite);
         panelInfo.ReloadPrice(price, oldLevel);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using UniRx;
 using MoreMountains.CorgiEngine;
 using Spine.Unity;
 using UnityEngine;
@@ -335,6 +336,12 @@ public class MenuTests : GameTest
         tap();
         Assert.Equal("100", Text(stage, "yesLabel"));
         Assert.True(!Active(stage, "iconPlay") && Active(stage, "panelCoin") && !yes.interactable);
+        stage.OnClickClose();
+        LWDataManager.SetPassedCheckpoint(1, 0, 1, true);
+        LWDataManager.SetCurrentCheckpoint(1, 0, 1);
+        LWDataManager.SetFreeCOntinue(1, 0, 1);
+        MessageBroker.Default.Publish(new MainMenuMessages.LevelMessage { land = 1, level = 0 });
+        Assert.Equal("150", Text(stage, "yesLabel"));
         stage.OnClickClose();
 
         LWDataManager.AddGolds(40);

@@ -55,7 +55,9 @@ public class ShopTests : GameTest
         Assert.False(characters[2].IsIntractable);
         Assert.Equal("Character 2", Text(characters[2], "nameText"));
         Assert.Equal("head2", characters[2].headImage.sprite.name);
-        Assert.NotNull(characters[2].headImage.GetComponent<_2dxFX_GrayScale>());
+        characters[2].gameObject.SetActive(false);
+        characters[2].gameObject.SetActive(true);
+        Assert.Single(characters[2].headImage.GetComponentsInChildren<_2dxFX_GrayScale>());
         Assert.Null(characters[1].headImage.GetComponent<_2dxFX_GrayScale>());
         Assert.True(menu.gunButtons[1].IsOn);
         Assert.Equal("Gun 0", Text(menu.info, "gunNameText"));
@@ -184,7 +186,7 @@ public class ShopTests : GameTest
         Assert.Equal("owned", Text(menu.characterCards[1], "priceText"));
         Assert.Equal("not available", Text(menu.characterCards[3], "priceText"));
         Assert.True(menu.reward.gameObject.activeSelf);
-        Assert.Equal("Character 2", menu.reward.characterName.text);
+        Assert.Equal(("Character 2", "gun4"), (menu.reward.characterName.text, menu.reward.character.Skeleton.skinName));
         menu.characterItem.MarkHide();
         menu.characterCards[1].OnClickBuyCharacter();
         Assert.False(detail.buttonBuy.activeSelf || detail.buttonCoin.activeSelf);
