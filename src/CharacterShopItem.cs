@@ -21,9 +21,11 @@ public class CharacterShopItem : MonoBehaviour {
     [SerializeField]
     Text characterName;
     bool canBuy = true;
+    InappController inappController;
 
     void Start () {
         itemButton = GetComponent<Button>();
+        inappController = Singleton<InappController>.Instance;
         // Price and owned state need the store initialised, so the update waits for the init
         // callback when the store isn't ready.
         if (!Singleton<InappController>.Instance.IsInitialized())
@@ -39,6 +41,14 @@ public class CharacterShopItem : MonoBehaviour {
         {
             characterName.text = data.name;
         }
+    }
+
+    void OnDestroy()
+    {
+        // Unhooked even when the store goes with the scene (hence no Unity null test), so a
+        // store that finishes initialising later never updates a destroyed item.
+        if (!ReferenceEquals(inappController, null))
+            inappController.onInitSuccess -= UpdateState;
     }
 
     public void OnClickBuyCharacter()

@@ -11,9 +11,11 @@ public class CoinShopItem : MonoBehaviour
     [SerializeField] private string ID;
     [SerializeField] private Text goldText;
     [SerializeField] private Text priceText;
+    private InappController inappController;
 
     // Use this for initialization
     void Start() {
+        inappController = Singleton<InappController>.Instance;
         goldText.text = Singleton<InappController>.Instance.GetGoldReward(ID) + "\nCoins";
         if (!Singleton<InappController>.Instance.IsInitialized())
         {
@@ -23,6 +25,14 @@ public class CoinShopItem : MonoBehaviour
         {
             OnInit();
         }
+    }
+
+    private void OnDestroy()
+    {
+        // Unhooked even when the store goes with the scene (hence no Unity null test), so a
+        // store that finishes initialising later never updates a destroyed item.
+        if (!ReferenceEquals(inappController, null))
+            inappController.onInitSuccess -= OnInit;
     }
 
     public void OnClickBuyCoin()

@@ -63,8 +63,14 @@ public class DieController : MonoBehaviour {
 		tex.Apply();
 
 		yield return new WaitForEndOfFrame();
+		// The last death's snapshot and this death's background are shown no more, so they are
+		// released rather than kept for the whole session.
+		if (Context.textureLastscene != null)
+			Destroy (Context.textureLastscene);
 		Context.textureLastscene = tex;
 		imageBackground.gameObject.SetActive (false);
+		Destroy (imageBackground.sprite.texture);
+		Destroy (imageBackground.sprite);
 		GUIManager.Instance.panelDie.SetTextureDie (tex);
 		GUIManager.Instance.panelDie.gameObject.SetActive (true);
 		playerCam.enabled = false;

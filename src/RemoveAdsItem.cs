@@ -11,10 +11,12 @@ public class RemoveAdsItem : MonoBehaviour
     Text priceText;
 
     Button itemButton;
+    InappController inappController;
 
     void Start()
     {
         itemButton = GetComponent<Button>();
+        inappController = Singleton<InappController>.Instance;
 
         if (!Singleton<InappController>.Instance.IsInitialized())
             Singleton<InappController>.Instance.onInitSuccess += OnInit;
@@ -22,6 +24,14 @@ public class RemoveAdsItem : MonoBehaviour
         {
             OnInit();
         }
+    }
+
+    void OnDestroy()
+    {
+        // Unhooked even when the store goes with the scene (hence no Unity null test), so a
+        // store that finishes initialising later never updates a destroyed item.
+        if (!ReferenceEquals(inappController, null))
+            inappController.onInitSuccess -= OnInit;
     }
 
     public void OnClickBuy()
