@@ -57,7 +57,6 @@ public class CharacterApplying : MonoBehaviour {
 		player.transform.position = checkPos;
 		player.GetComponentInChildren<PlayerCheckPoint> ().savePoint = checkPos;
 		player.GetComponent<PlayerBulletStorage> ().SetWeapon (LWDataManager.GetLevelGun());
-		int weaponLevel = LWDataManager.WeaponLevel (LWDataManager.currentCharacter, "-1");
 		// Saved health is capped by the default max health.
 		if (player.defaultBehaviorParameters.MaxHealth >= LWDataManager.GetLevelHealth ()) {
 			player.Health = LWDataManager.GetLevelHealth ();

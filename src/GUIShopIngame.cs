@@ -136,8 +136,6 @@ public class GUIShopIngame : MonoBehaviour
 
     public void SetupData(ShopItem[] items, float priceConfig, bool[] isBought)
     {
-        var player = (CharacterBehavior) GameManager.Instance.Player;
-
         // items and isBought must be at least as long as itemShop.
         for (int i = 0; i < itemShop.Length; i++)
         {

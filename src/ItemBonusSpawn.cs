@@ -31,8 +31,6 @@ public class ItemBonusSpawn : MonoBehaviour
 
     public void GetItem()
     {
-        int _size = 0;
-
         // One entry is added per weight point. Weights [2, 1] give [0, 0, 1], so index 0 comes up
         // 2 times in 3. Zero weight is never picked. If every weight is 0 the list is empty and
         // nothing is picked.

@@ -33,9 +33,6 @@ public class ItemHealth : Health {
 	}
 
     public GameObject GetItem() {
-        int _size = 0;
-        string _str = string.Empty;
-
         List<int> items = new List<int>();
         for (int i = 0; i < itemConfig.Count; i++) {
             for (int j = 0; j < itemConfig[i]; j++) {
@@ -97,9 +94,9 @@ public class ItemHealth : Health {
             // direction and y speed 7.
             _item.transform.position = transform.position + new Vector3(0, 1, 0.1f);
             if (_item.GetComponent<ItemCorgiController>() != null) {
-                _item.GetComponent<ItemCorgiController>().SetSpeed(new Vector2((float)direction, 7f));
+                _item.GetComponent<ItemCorgiController>().SetSpeed(new Vector2(direction, 7f));
             } else if (_item.GetComponent<CorgiController>() != null) {
-                _item.GetComponent<CorgiController>().SetSpeed(new Vector2((float)direction, 7f));
+                _item.GetComponent<CorgiController>().SetSpeed(new Vector2(direction, 7f));
             }
         }
 

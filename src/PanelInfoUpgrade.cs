@@ -145,7 +145,6 @@ public class PanelInfoUpgrade : MonoBehaviour
                 // Published after the deduction, so listeners read the reduced balance.
                 MessageBroker.Default.Publish<ShopMessages.CoinMessage>(new ShopMessages.CoinMessage());
                 LWDataManager.SetWeaponLevel(indexCharacter, gunID, oldLevel + 1);
-                oldLevel = LWDataManager.WeaponLevel(indexCharacter, gunID);
 
                 // Locked here. ReloadPrice, reached through the UpgradeMessage handler in
                 // PanelWeaponController, sets it again from the new price.
