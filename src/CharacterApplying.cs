@@ -51,7 +51,7 @@ public class CharacterApplying : MonoBehaviour {
 	public void ApplyPlayerFromCheckpoint(){
 		// Index is 1-based, so checkpoint 1 uses checkPoint[0].
 		Vector3 checkPos = checkPoint [checkPointIndex - 1].transform.position;
-		ObjectSpawnController2[] os = FindObjectsOfType<ObjectSpawnController2> ();
+		ObjectSpawnController2[] spawnControllers = FindObjectsOfType<ObjectSpawnController2> ();
 		// Fixed height so the player drops onto the ground at the checkpoint.
 		checkPos.y = 12;
 		player.transform.position = checkPos;
@@ -64,21 +64,21 @@ public class CharacterApplying : MonoBehaviour {
 			player.Health = player.defaultBehaviorParameters.MaxHealth;
 		}
 		GUIManager.Instance.panelLife.UpdateLife (player, player.Health);
-		for (int i = 0; i < os.Length; i++) {
+		for (int i = 0; i < spawnControllers.Length; i++) {
 			int indexLast = -1;
 			// Scans from the end, deactivating objects at or left of the checkpoint until one
 			// ahead is found; with none ahead, all are dropped.
-			for (int j = os[i].listObjects.Count - 1; j >= 0; j--) {
-				if (os [i].listObjects [j].transform.position.x > checkPos.x) {
+			for (int j = spawnControllers[i].listObjects.Count - 1; j >= 0; j--) {
+				if (spawnControllers [i].listObjects [j].transform.position.x > checkPos.x) {
 					indexLast = j;
 					break;
 				} else {
-					os [i].listObjects [j].gameObject.SetActive (false);
+					spawnControllers [i].listObjects [j].gameObject.SetActive (false);
 				}
 			}
 			// Drops the tail past indexLast. Example: 5 objects, last two behind, indexLast 2,
 			// removes 2 items.
-			os [i].listObjects.RemoveRange (indexLast + 1, os [i].listObjects.Count - indexLast - 1);
+			spawnControllers [i].listObjects.RemoveRange (indexLast + 1, spawnControllers [i].listObjects.Count - indexLast - 1);
 		}
 		Vector3 temp = Camera.main.transform.position;
 		temp.x = checkPos.x;

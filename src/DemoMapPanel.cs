@@ -37,9 +37,9 @@ public class DemoMapPanel : MonoBehaviour
         this.land = land;
         this.level = level;
     
-        string cursorCheckpoint = LWDataManager.GetCurrentProcess();
+        string currentProcess = LWDataManager.GetCurrentProcess();
         // Progress is stored as "land-level"; both parts must parse as int or this throws.
-        var current = cursorCheckpoint.Split('-');
+        var current = currentProcess.Split('-');
 
         int currentLevel = int.Parse(current[1]);
         int currentLand = int.Parse(current[0]);

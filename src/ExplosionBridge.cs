@@ -46,8 +46,8 @@ public class ExplosionBridge : MonoBehaviour {
 
     public void OnTriggerEnter2D(Collider2D collider) {
         // Both an ICharacterBehavior and the Player tag are required.
-        ICharacterBehavior shoot = collider.GetComponent<ICharacterBehavior>();
-        if (shoot == null) {
+        ICharacterBehavior character = collider.GetComponent<ICharacterBehavior>();
+        if (character == null) {
             return;
         }
 

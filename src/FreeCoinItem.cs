@@ -11,12 +11,12 @@ public class FreeCoinItem : MonoBehaviour
 {
     public void OnClickFreeCoin()
     {
-        DateTime latUpgrade = GetWeaponLastUpgradeTime();
+        DateTime lastWatch = GetLastWatchAdsTime();
         float timeRequire = 5 * 60;
         // Allowed once 300 seconds have passed since the last ad was started.
-        bool canUpgrade = latUpgrade.AddSeconds(timeRequire).Ticks - DateTime.Now.Ticks <= 0;
+        bool canWatch = lastWatch.AddSeconds(timeRequire).Ticks - DateTime.Now.Ticks <= 0;
 
-        if (canUpgrade)
+        if (canWatch)
         {
             ShowRewardedAd();
         }
@@ -26,12 +26,12 @@ public class FreeCoinItem : MonoBehaviour
         }
     }
 
-    public DateTime GetWeaponLastUpgradeTime()
+    public DateTime GetLastWatchAdsTime()
     {
         if (PlayerPrefs.HasKey("LAST_WATCH_ADS"))
         {
-            long lastUpgradeTime = Convert.ToInt64(PlayerPrefs.GetString("LAST_WATCH_ADS"));
-            return DateTime.FromBinary(lastUpgradeTime);
+            long lastWatchTime = Convert.ToInt64(PlayerPrefs.GetString("LAST_WATCH_ADS"));
+            return DateTime.FromBinary(lastWatchTime);
         }
         else
         {
@@ -40,7 +40,7 @@ public class FreeCoinItem : MonoBehaviour
         }
     }
 
-    public void SetWeaponLastUpgradeTime()
+    public void SetLastWatchAdsTime()
     {
         PlayerPrefs.SetString("LAST_WATCH_ADS", DateTime.Now.ToBinary().ToString());
     }
@@ -52,7 +52,7 @@ public class FreeCoinItem : MonoBehaviour
             var options = new ShowOptions {resultCallback = HandleShowResult};
             // The cooldown starts when the ad is shown, so a skipped or failed ad still uses up
             // the 5 minutes.
-            SetWeaponLastUpgradeTime();
+            SetLastWatchAdsTime();
             Advertisement.Show("rewardedVideo", options);
         }
         else

@@ -22,7 +22,7 @@ public class ItemShip : MonoBehaviour {
     public Transform explosionPos;
     public float explosionScale = 1;
 
-    private bool missItem;
+    private bool isItemDropped;
 
     private void Awake() {
         // Half the screen width in world units. The multiply comes first, so the division by the
@@ -39,7 +39,7 @@ public class ItemShip : MonoBehaviour {
 
 
     private void OnEnable() {
-        missItem = false;
+        isItemDropped = false;
     }
 
     private void FixedUpdate() {
@@ -47,7 +47,7 @@ public class ItemShip : MonoBehaviour {
         // it.
         if (transform.position.x < Camera.main.transform.position.x + screenW + 4) {
             transform.position += new Vector3(speedX, speedY, 0) * Time.deltaTime;
-            if (!missItem) {
+            if (!isItemDropped) {
                 // speedY grows until its size reaches maxSpeedY, then gravity flips sign, so the
                 // vertical motion swings back and forth. The flipped sign stays in the field.
                 if (Mathf.Abs(speedY) < maxSpeedY) {
@@ -65,8 +65,8 @@ public class ItemShip : MonoBehaviour {
     }
 
     private void OnMouseUpAsButton() {
-        if (!missItem) {
-            missItem = true;
+        if (!isItemDropped) {
+            isItemDropped = true;
             // Detached before anything else, so the item survives when the ship is destroyed with
             // its children.
             item.transform.parent = null;
@@ -80,14 +80,14 @@ public class ItemShip : MonoBehaviour {
 
     /// <summary>
     /// Same as OnTriggerEnter2D, but also catches a projectile that is already overlapping.
-    /// missItem makes the drop happen once.
+    /// isItemDropped makes the drop happen once.
     /// </summary>
     public void OnTriggerStay2D(Collider2D collision) {
         //Collide with bullet of Player
         if (collision.gameObject.layer == LayerMask.NameToLayer("PlayerProjectiles")) {
             Debug.Log("Bullet");
-            if (!missItem) {
-                missItem = true;
+            if (!isItemDropped) {
+                isItemDropped = true;
                 item.transform.parent = null;
                 item.GetComponent<Collider2D>().enabled = true;
                 item.enabled = true;
@@ -112,8 +112,8 @@ public class ItemShip : MonoBehaviour {
         //Collide with bullet of Player
         if (collision.gameObject.layer == LayerMask.NameToLayer("PlayerProjectiles")) {
             Debug.Log("Bullet");
-            if (!missItem) {
-                missItem = true;
+            if (!isItemDropped) {
+                isItemDropped = true;
                 item.transform.parent = null;
                 item.GetComponent<Collider2D>().enabled = true;
                 item.enabled = true;

@@ -36,16 +36,16 @@ public class PlayerBulletStorage : MonoBehaviour {
 		// Keypad minus and plus change the weapon level by one step.
 		if (Input.GetKeyDown (KeyCode.KeypadMinus)) {
 			characterShoot.ChangeLevelWeapon (-1);
-			GameObject temp = GameObject.Instantiate (textChangeWeapon);
-			temp.transform.position = this.transform.position + new Vector3 (0, 1, 0);
-			temp.GetComponent<TextMesh> ().text = "LEvEL DOWN";
+			GameObject weaponText = GameObject.Instantiate (textChangeWeapon);
+			weaponText.transform.position = this.transform.position + new Vector3 (0, 1, 0);
+			weaponText.GetComponent<TextMesh> ().text = "LEvEL DOWN";
 
 		}
 		if (Input.GetKeyDown (KeyCode.KeypadPlus)) {
 			characterShoot.ChangeLevelWeapon (1);
-			GameObject temp = GameObject.Instantiate (textChangeWeapon);
-			temp.transform.position = this.transform.position + new Vector3 (0, 1, 0);
-			temp.GetComponent<TextMesh> ().text = "LEvEL UP";
+			GameObject weaponText = GameObject.Instantiate (textChangeWeapon);
+			weaponText.transform.position = this.transform.position + new Vector3 (0, 1, 0);
+			weaponText.GetComponent<TextMesh> ().text = "LEvEL UP";
 
 		}
 	}
@@ -56,9 +56,9 @@ public class PlayerBulletStorage : MonoBehaviour {
 			characterShoot.ChangeWeapon (weapons [indexWeapon]);
 			// Set as the initial weapon too, so it is kept as the character's starting weapon.
 			characterShoot.InitialWeapon = weapons[indexWeapon];
-			GameObject temp = GameObject.Instantiate (textChangeWeapon);
-			temp.transform.position = this.transform.position + new Vector3 (0, 1, 0);
-			temp.GetComponent<TextMesh> ().text = "New Weapon";
+			GameObject weaponText = GameObject.Instantiate (textChangeWeapon);
+			weaponText.transform.position = this.transform.position + new Vector3 (0, 1, 0);
+			weaponText.GetComponent<TextMesh> ().text = "New Weapon";
 
 			currentWeaponIndex = indexWeapon;
 

@@ -30,12 +30,12 @@ public class RemoveComponentArea : MonoBehaviour {
         // Cutoff is one full view width (2 × orthographic size × aspect) left of the camera
         // centre.
         float distance = Camera.main.transform.position.x - 2f * Camera.main.orthographicSize * Screen.width / Screen.height;        
-        var obj = FindObjectsOfType<ObjectSpawm>();
-        for (int i = 0; i < obj.Length; i++)
+        var spawnedObjects = FindObjectsOfType<ObjectSpawm>();
+        for (int i = 0; i < spawnedObjects.Length; i++)
         {
-            if (obj[i].transform.position.x < distance)
+            if (spawnedObjects[i].transform.position.x < distance)
             {
-                obj[i].gameObject.SetActive(false);
+                spawnedObjects[i].gameObject.SetActive(false);
             }                
         }
     }

@@ -107,9 +107,9 @@ public class SelectMapController : BaseSubPanel
         GoToLevel(int.Parse(split[0]), int.Parse(split[1]), int.Parse(split[2]));
 
         // Buttons only refresh on enable, so they are redrawn here to show the new progress.
-        foreach (var x in mapLevelButtons)
+        foreach (var button in mapLevelButtons)
         {
-            x.UpdateUI();
+            button.UpdateUI();
         }
     }
 
